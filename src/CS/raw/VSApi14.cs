@@ -263,6 +263,13 @@ namespace Microsoft.VisualStudio.VCProjectEngine
         VCConfiguration ActiveConfiguration { [DispId(1610809432), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 
+    [Guid("13909EE1-E871-457A-B567-B1E98BBCC8E8")]
+    [TypeIdentifier()]
+    [ComImport()]
+    public interface VCProjectItem
+    {
+    }
+
     [Guid("87FAB93F-7ECC-4E5D-B089-717DFE5EF058")]
     [TypeIdentifier()]
     [DefaultMember("toolName")]
@@ -278,6 +285,16 @@ namespace Microsoft.VisualStudio.VCProjectEngine
     [DefaultMember("toolName")]
     [ComImport()]
     public interface VCXDCMakeTool
+    {
+        [DispId(0)]
+        string toolName { [DispId(0), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+    }
+
+    [Guid("09498B2C-3F0D-4496-A2F2-8FA295A1D8EB")]
+    [TypeIdentifier()]
+    [DefaultMember("toolName")]
+    [ComImport()]
+    public interface VCXMLDataGeneratorTool
     {
         [DispId(0)]
         string toolName { [DispId(0), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; }

@@ -356,7 +356,7 @@ namespace ObteTec
             var vc = cfg.Rules;
             if (vc != null)
             {
-                mRule = vc.Item("ConfigurationDirectories");
+                mRule = vc.Item("ConfigurationDirectories") as Microsoft.VisualStudio.VCProjectEngine.IVCRulePropertyStorage;
                 if (mRule != null)
                 {
                     GetProperty("ExecutablePath", categories.CATEGORY_DIRECTORY);

@@ -339,6 +339,7 @@ namespace ObteTec
         public List<string> GetProjectLocations(EnvDTE.Project project)
         {
             mLocations.Clear();
+            mField = "";
             Log("GetLocations for Project '" + project.Name + "'");
 
             var vcproject = project.Object as Microsoft.VisualStudio.VCProjectEngine.VCProject;

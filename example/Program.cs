@@ -28,8 +28,8 @@ namespace ObteTec.Example
                 .Add(new PreBuildEventTool());
 
             var ide = new Ide(
-                new SolutionConfig("Debug", new ProjectContext("Hello", "Debug", "Win32")),
-                new SolutionConfig("Release", new ProjectContext("Hello", "Release", "Win32")));
+                new SolutionConfig("Debug", new ProjectContext("Debug", "Win32")),
+                new SolutionConfig("Release", new ProjectContext("Release", "Win32")));
             var project = new DteProject("Hello", new CppProject(debug));
             var items = new[]
             {

@@ -80,16 +80,13 @@ namespace VisualStudio.StandIn
     }
 
     //  The configuration and platform that a project builds in a solution configuration
-    public class ProjectContext : SolutionContext, INamed
+    public class ProjectContext : SolutionContext
     {
-        public ProjectContext(string projectName, string configurationName, string platformName)
+        public ProjectContext(string configurationName, string platformName)
         {
-            Name = projectName;
             ConfigurationName = configurationName;
             PlatformName = platformName;
         }
-
-        public string Name { get; }
 
         public string ConfigurationName { get; set; }
 

@@ -10,7 +10,7 @@ namespace ObteTec.Tests
     {
         private readonly ProjectConfig mDebug = new ProjectConfig("Debug", "Win32").Macro("ProjectName", "Hello").Macro("OutDir", @"C:\out\$(Configuration)\");
         private readonly ProjectConfig mRelease = new ProjectConfig("Release", "Win32").Macro("OutDir", @"C:\rel\");
-        private readonly Ide mIde = new Ide(new SolutionConfig("Debug", new ProjectContext("Hello", "Debug", "Win32")), new SolutionConfig("Release", new ProjectContext("Hello", "Release", "Win32")));
+        private readonly Ide mIde = new Ide(new SolutionConfig("Debug", new ProjectContext("Debug", "Win32")), new SolutionConfig("Release", new ProjectContext("Release", "Win32")));
         private readonly VSApi mApi = new VSApi();
         private readonly DteProject mProject;
 

@@ -28,9 +28,9 @@ namespace ObteTec.Example
                 .Add(new PreBuildEventTool());
 
             var ide = new Ide(
-                new SolutionConfig("Debug", new ProjectContext("Debug", "Win32")),
-                new SolutionConfig("Release", new ProjectContext("Release", "Win32")));
-            var project = new DteProject("Hello", new CppProject(debug));
+                new SolutionConfig("Debug", new ProjectContext(@"Hello\Hello.vcxproj", "Debug", "Win32")),
+                new SolutionConfig("Release", new ProjectContext(@"Hello\Hello.vcxproj", "Release", "Win32")));
+            var project = new DteProject("Hello", @"Hello\Hello.vcxproj", new CppProject(debug));
             var items = new[]
             {
                 new DteProjectItem("main.cpp", new CppFile(@"C:\work\Hello\main.cpp")

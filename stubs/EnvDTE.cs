@@ -79,14 +79,17 @@ namespace VisualStudio.StandIn
         public SolutionContexts SolutionContexts => mContexts;
     }
 
-    //  The configuration and platform that a project builds in a solution configuration
-    public class ProjectContext : SolutionContext
+    //  The configuration and platform that a project (by its unique name) builds in a solution configuration
+    public class ProjectContext : SolutionContext, INamed
     {
-        public ProjectContext(string configurationName, string platformName)
+        public ProjectContext(string projectUniqueName, string configurationName, string platformName)
         {
+            Name = projectUniqueName;
             ConfigurationName = configurationName;
             PlatformName = platformName;
         }
+
+        public string Name { get; }
 
         public string ConfigurationName { get; set; }
 
@@ -96,13 +99,16 @@ namespace VisualStudio.StandIn
     //  A project of the solution; Object is a CppProject for a VC++ project
     public class DteProject : Project
     {
-        public DteProject(string name, object projectObject)
+        public DteProject(string name, string uniqueName, object projectObject)
         {
             Name = name;
+            UniqueName = uniqueName;
             Object = projectObject;
         }
 
         public string Name { get; set; }
+
+        public string UniqueName { get; }
 
         public object Object { get; }
     }

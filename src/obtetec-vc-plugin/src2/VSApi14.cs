@@ -76,7 +76,7 @@ namespace ObteTec
             var solutionBuild = this.mDTE.Solution.SolutionBuild;
             var x = solutionBuild.SolutionConfigurations;
             var y = solutionBuild.SolutionConfigurations;
-            var base2 = solutionBuild.ActiveConfiguration.SolutionContexts.Item(1);
+            var base2 = solutionBuild.ActiveConfiguration.SolutionContexts.Item(projectName);
             if (platform_only) 
             {
                 return base2.PlatformName;
@@ -127,7 +127,7 @@ namespace ObteTec
             {
                 return expr;
             }
-            var fileCfg = collection.Item(getProjectConfig(parent.Name)) as Microsoft.VisualStudio.VCProjectEngine.VCFileConfiguration;
+            var fileCfg = collection.Item(getProjectConfig(parent.UniqueName)) as Microsoft.VisualStudio.VCProjectEngine.VCFileConfiguration;
             if (fileCfg == null)
             {
                 return expr;
@@ -514,7 +514,7 @@ namespace ObteTec
                 {
                     throw new Exception("No VCProject parent");
                 }
-                var fileCfg = collection.Item(getProjectConfig(parent.Name)) as Microsoft.VisualStudio.VCProjectEngine.VCFileConfiguration;
+                var fileCfg = collection.Item(getProjectConfig(parent.UniqueName)) as Microsoft.VisualStudio.VCProjectEngine.VCFileConfiguration;
                 if (fileCfg == null)
                 {
                     throw new Exception("No VCFileConfiguration");

@@ -1,49 +1,10 @@
-namespace EnvDTE
-{
-    using System;
-    using System.Collections;
-    using System.Diagnostics.CodeAnalysis;
-    using System.Reflection;
-    using System.Runtime.InteropServices;
-    using System.Runtime.CompilerServices;
-    using Microsoft.Win32;
-    using System.Collections.Generic;
-
-
-    [Guid("FC6A1A82-9C8A-47BB-A046-6E965DF5A99B")]
-    [TypeIdentifier()]
-    [ComImport()]
-    public interface SolutionContext
-    {
-        [DispId(4)]
-        string ConfigurationName { [DispId(4), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; [DispId(4), MethodImpl(MethodImplOptions.InternalCall)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
-
-        [DispId(5)]
-        string PlatformName { [DispId(5), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; }
-    }
-
-    [Guid("0685B546-FB84-4917-AB98-98D40F892D61")]
-    [TypeIdentifier()]
-    [DefaultMember("Item")]
-    [ComImport()]
-    public interface SolutionContexts : IEnumerable
-    {
-        [return: MarshalAs(UnmanagedType.Interface)]
-        [DispId(0), MethodImpl(MethodImplOptions.InternalCall)]
-        SolutionContext Item([In, MarshalAs(UnmanagedType.Struct)] object index);
-    }
-}
 namespace Microsoft.VisualStudio.VCProjectEngine
 {
     using System;
     using System.Collections;
-    using System.Diagnostics.CodeAnalysis;
     using System.Reflection;
     using System.Runtime.InteropServices;
     using System.Runtime.CompilerServices;
-    using Microsoft.Win32;
-    using System.Collections.Generic;
-
 
     [Guid("BF47C580-9C75-4D6C-995F-775BF1B57BF0")]
     [TypeIdentifier()]

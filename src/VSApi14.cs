@@ -73,17 +73,15 @@ namespace ObteTec
 
         private string getProjectConfig(string projectName, bool platform_only = false)
         {
-            var solutionBuild = this.mDTE.Solution.SolutionBuild;
-            var x = solutionBuild.SolutionConfigurations;
-            var y = solutionBuild.SolutionConfigurations;
-            var base2 = solutionBuild.ActiveConfiguration.SolutionContexts.Item(projectName);
+            var solutionBuild = mDTE.Solution.SolutionBuild;
+            var context = solutionBuild.ActiveConfiguration.SolutionContexts.Item(projectName);
             if (platform_only) 
             {
-                return base2.PlatformName;
+                return context.PlatformName;
             } 
             else 
             {
-                return base2.ConfigurationName + "|" + base2.PlatformName;
+                return context.ConfigurationName + "|" + context.PlatformName;
             }
         }
 
@@ -354,10 +352,10 @@ namespace ObteTec
             }
             Log("VC++ Directories");
             AddProperty(project, "BuildLogFile", cfg.BuildLogFile);
-            var vc = cfg.Rules;
-            if (vc != null)
+            var rules = cfg.Rules;
+            if (rules != null)
             {
-                mRule = vc.Item("ConfigurationDirectories") as Microsoft.VisualStudio.VCProjectEngine.IVCRulePropertyStorage;
+                mRule = rules.Item("ConfigurationDirectories") as Microsoft.VisualStudio.VCProjectEngine.IVCRulePropertyStorage;
                 if (mRule != null)
                 {
                     GetProperty("ExecutablePath", categories.CATEGORY_DIRECTORY);

@@ -5,7 +5,7 @@ namespace ObteTec.Tests
     using VisualStudio.StandIn;
     using Xunit;
 
-    //  Each job through VSApi, on a solution built in the Visual Studio stand-in
+    //  Each public call of VSApi, on a solution built in the Visual Studio stand-in
     public class VSApiTests
     {
         private readonly ProjectConfig mDebug = new ProjectConfig("Debug", "Win32").Macro("ProjectName", "Hello").Macro("OutDir", @"C:\out\$(Configuration)\");
